@@ -42,7 +42,7 @@ public class Asteroid : MonoBehaviour
         }
 
         // Determine how many debris to spawn.
-        int spawn = Random.Range(1, maxDebrisSpawn);
+        int spawn = Random.Range(1, maxDebrisSpawn + 1);
         for (int i = 0; i < spawn; i++)
         {
             // Pick a random index.
