@@ -86,6 +86,7 @@ public class GameTests
                 Asteroid[] pieces = Find<Asteroid>().Except(Asteroid.Alive).ToArray();
                 counts.Add(pieces.Length);
                 Assert.All(pieces, piece => Assert.Equal(asteroid.GetComponent<Rigidbody2D>().velocity, piece.GetComponent<Rigidbody2D>().velocity));
+                Assert.All(pieces, piece => Assert.Equal(0.6f, (piece.transform.position - asteroid.transform.position).magnitude, 4));
             }
         }
         Assert.Equal(new[] { 1, 2 }, counts.Distinct().Order());
