@@ -85,7 +85,7 @@ public class Rocket : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         // Check if the other object is not in the layer mask.
-        if ((collision.gameObject.layer & asteroidLayerMask) == 0)
+        if (((1 << collision.gameObject.layer) & asteroidLayerMask) == 0)
         {
             // Destroy the rocket.
             Destroy(gameObject);

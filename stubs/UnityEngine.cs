@@ -1,4 +1,4 @@
-// A plain stand-in, not Unity, for the part of the Unity engine that the scripts and the example call.
+// A plain stand-in, not Unity, for the part of the engine that the scripts and the example call.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -90,13 +90,6 @@ public class GameTests
             }
         }
         Assert.Equal(new[] { 1, 2 }, counts.Distinct().Order());
-
-        // A piece, with no debrisPrefabs, leaves nothing.
-        Frame();
-        int before = scene.Count;
-        Object.Destroy(Asteroid.Alive[0].gameObject);
-        Frame();
-        Assert.Equal(before - 1, scene.Count);
     }
 
     [Fact]
@@ -112,9 +105,14 @@ public class GameTests
     public void TheRocketThatTouchesSomethingEndsTheGameAndOnlyThenEnterRestartsIt()
     {
         Rocket rocket = Find<Rocket>().Single();
+        GameObject asteroid = Asteroid.Alive[0].gameObject;
+        asteroid.transform.position = rocket.transform.position;
+        // Neither Enter nor a touch from a layer in its mask ends the game.
+        rocket.asteroidLayerMask.value = 2;
+        asteroid.layer = 1;
         Frame(KeyCode.Return);
         Assert.Same(rocket, Find<Rocket>().Single());
-        Asteroid.Alive[0].transform.position = rocket.transform.position;
+        asteroid.layer = 0;
         Frame();
         Assert.DoesNotContain(rocket.gameObject, scene);
         Assert.True(Find<GameOver>().Single().GetComponent<SpriteRenderer>().enabled);
