@@ -9,7 +9,7 @@ public class KeepInScreen : MonoBehaviour
         float halfHeight = Camera.main.orthographicSize;
 
         // Width to match the screen ratio to height.
-        float halfWidth = Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height);
+        float halfWidth = Camera.main.orthographicSize * ((float)Screen.width / Screen.height);
 
         // To calculate where the screen bounds are, get the centered position and
         // offset by the screen size in each direction. Use Repeat to get the modulus.
