@@ -1,4 +1,4 @@
-// One test a job, played in scene 0 through the stand-in's frames as the program plays them.
+// One test a feature, played in scene 0 through the stand-in's frames as the program plays them.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
